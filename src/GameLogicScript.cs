@@ -992,10 +992,12 @@ public class GameLogicScript : MonoBehaviour
 
 	public void ShowLeaderboardUI()
 	{
+		Social.ShowLeaderboardUI();
 	}
 
 	public void ShowAchievementUI()
 	{
+		Social.ShowAchievementsUI();
 	}
 
 	public void DebugButton()
