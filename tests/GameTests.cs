@@ -60,6 +60,20 @@ public class GameTests : IDisposable
 		}
 	}
 
+	// Taps a tile of that score with two neighbours of 1, on a board where a move is left.
+	void TapHeap(int score)
+	{
+		SetBoard("1123", "1231", "2344", "3123");
+		Tile(0, 0).SetScore(score);
+		host.Run("tap 0 0");
+	}
+
+	// Each tile's state and score, row by row.
+	static string Board()
+	{
+		return string.Join(" ", Enumerable.Range(0, 16).Select(cell => Tile(cell / 4, cell % 4).GetState() + ":" + Tile(cell / 4, cell % 4).GetScore()));
+	}
+
 	static string Shown(string name)
 	{
 		return GameObject.Find(name).GetComponent<Text>().text;
@@ -191,9 +205,7 @@ public class GameTests : IDisposable
 	public void AHeapOfExactlyTheTargetRaisesItAndOnePastItEndsTheGame(int score, string target, bool over)
 	{
 		StartPlaying();
-		SetBoard("1123", "1231", "2344", "3123");
-		Tile(0, 0).SetScore(score);
-		host.Run("tap 0 0");
+		TapHeap(score);
 		Assert.Equal(score + 2, Tile(0, 0).GetScore());
 		Assert.Equal(target, Shown("targetHeapCounter"));
 		Assert.Equal(over, Logic().UIGameOverPanel.activeInHierarchy);
@@ -230,14 +242,10 @@ public class GameTests : IDisposable
 	public void ANewStartResumesTheSuspendedGame()
 	{
 		StartPlaying();
-		SetBoard("1123", "1231", "2344", "3123");
-		Tile(0, 0).SetScore(99);
-		host.Run("tap 0 0");
-		int[] states = Enumerable.Range(0, 16).Select(cell => Tile(cell / 4, cell % 4).GetState()).ToArray();
-		int[] scores = Enumerable.Range(0, 16).Select(cell => Tile(cell / 4, cell % 4).GetScore()).ToArray();
+		TapHeap(99);
+		string board = Board();
 		StartGame();
-		Assert.Equal(states, Enumerable.Range(0, 16).Select(cell => Tile(cell / 4, cell % 4).GetState()).ToArray());
-		Assert.Equal(scores, Enumerable.Range(0, 16).Select(cell => Tile(cell / 4, cell % 4).GetScore()).ToArray());
+		Assert.Equal(board, Board());
 		Assert.Equal("101", Shown("ScoreCounter"));
 		Assert.Equal("202", Shown("targetHeapCounter"));
 	}
@@ -246,9 +254,7 @@ public class GameTests : IDisposable
 	public void RestartBeginsANewSavedGame()
 	{
 		StartPlaying();
-		SetBoard("1123", "1231", "2344", "3123");
-		Tile(0, 0).SetScore(99);
-		host.Run("tap 0 0");
+		TapHeap(99);
 		host.Run("click Restart");
 		Assert.Equal("0", Shown("ScoreCounter"));
 		Assert.Equal("101", Shown("targetHeapCounter"));
