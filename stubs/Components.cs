@@ -51,7 +51,7 @@ namespace UnityEngine
 
 		public Rect rect
 		{
-			get { return new Rect(sizeDelta.x, sizeDelta.y); }
+			get { return new Rect(sizeDelta.y); }
 		}
 	}
 }

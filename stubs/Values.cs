@@ -93,12 +93,10 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float width;
 		public float height;
 
-		public Rect(float width, float height)
+		public Rect(float height)
 		{
-			this.width = width;
 			this.height = height;
 		}
 	}
