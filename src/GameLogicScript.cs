@@ -89,7 +89,7 @@ public class GameLogicScript : MonoBehaviour
 	private string loc_back 			= String.Empty;
 
 
-	// Instantiate field and variablе for 1-st session
+	// Instantiate field and variable for 1-st session
 	void Awake()
 	{
 		// With this false, every advertising branch below is skipped, including the banner,
