@@ -889,9 +889,9 @@ public class GameLogicScript : MonoBehaviour
 	}
 
 	// On/Off music
-	public void TurnMusic(int desc)
+	public void TurnMusic(int isOn)
 	{
-		isMusicOn=desc;
+		isMusicOn=isOn;
 		PlayerPrefs.SetInt("Opt_music",isMusicOn);
 		PlayerPrefs.Save ();
 		if (isMusicOn == 1) {
