@@ -33,7 +33,7 @@ public class gameCubesScript : MonoBehaviour {
 
 		animScaleTrigger = false;
 		animShiftTrigger = false;
-		shiftTarget = new Vector3(0.0f,0.0f,0.0f);
+		shiftTarget = Vector3.zero;
 		animScaleIn = false;
 		speedAnim = 0.0f;
 		speedShiftAnim = 0.0f;
